@@ -344,12 +344,12 @@ public class FacebookManager : MonoBehaviour
 		string title = ExLocalization.Instance.GetString("73");
 		string message = ExLocalization.Instance.GetString("74");
 		FB.AppRequest(
-			message: title,
+			message: message,
 			filters : null,
 			excludeIds: null,
 			maxRecipients: null,
 			data: string.Empty,
-			title: message,
+			title: title,
 			callback: InviteFriendsCallback
 		);
 	}

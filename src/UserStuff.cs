@@ -109,7 +109,7 @@ public class UserStuff
         m_bgmOn = SecurityPlayerPrefs.GetInt("StuffBgmOn", 1) == 1 ? true : false;
         m_sfxOn = SecurityPlayerPrefs.GetInt("StuffSfxOn", 1) == 1 ? true : false;
         SoundManager.Inst.SetEnableBgm(m_bgmOn);
-        SoundManager.Inst.SetEnableBgm(m_sfxOn);
+        SoundManager.Inst.SetEnableSfx(m_sfxOn);
 
         // 약관
         m_termsGame = SecurityPlayerPrefs.GetInt("StuffTermsGame", 0) == 1 ? true : false;
