@@ -34,12 +34,12 @@ public class LobbyStage : MonoBehaviour
 	void Awake()
 	{
 		m_inst = this;
+		UserData.Inst.Load();
+		FacebookManager.Inst.Init();
 	}
 
 	void Start()
 	{
-		UserData.Inst.Load();
-		FacebookManager.Inst.Init();
 		m_goVersion.text = Version.Inst.ShowVersion;
 		SetPage(Page.Chapter);
 	}
