@@ -29,7 +29,7 @@ public static class Program
 		PageSkill skill = s.lobby.m_pageSkill;
 		switch (a[0])
 		{
-			case "stage": Tap(s.lobby.m_pageChapter.stageButton[int.Parse(a[1]) - 1]); Engine.Step(40); return true;
+			case "stage": Tap(s.lobby.m_pageChapter.stageButton[int.Parse(a[1]) - 1]); Engine.Step(100); return true;
 			case "page": s.lobby.SetPage((LobbyStage.Page)Enum.Parse(typeof(LobbyStage.Page), a[1], true)); Engine.Step(2); return true;
 			case "skill": Tap(skill.m_parentInvenSkill.transform.GetChild(int.Parse(a[1])).gameObject.GetComponent<InvenSkill>()); return true;
 			case "slot": Tap(skill.m_goSkillSlotList[int.Parse(a[1])]); return true;
@@ -101,7 +101,7 @@ public static class Program
 
 	static void Print(Scenes s)
 	{
-		foreach (Popup p in PopupManager.Inst.popupList.Take(1)) Console.WriteLine("popup " + p.popupType + ": \"" + p.text + "\" [" + string.Join("/", p.buttons) + "]");
+		foreach (Popup p in PopupManager.Inst.popupList) Console.WriteLine("popup " + p.popupType + ": \"" + p.text + "\" [" + string.Join("/", p.buttons) + "]");
 		if (s.game.gameObject.activeSelf)
 		{
 			GameStage g = s.game;

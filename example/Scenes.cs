@@ -27,7 +27,8 @@ public class Scenes
 
 	static Component Add(GameObject go, Type type)
 	{
-		if (type == typeof(Component) || type == typeof(Collider2D)) type = type == typeof(Collider2D) ? typeof(BoxCollider2D) : typeof(Behaviour);
+		if (type == typeof(Collider2D)) type = typeof(BoxCollider2D);
+		if (type == typeof(Component)) type = typeof(Behaviour);
 		var c = (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
 		if (c is UILabel label) label.text = "{0}";
 		if (typeof(Ball).IsAssignableFrom(type)) { go.tag = "Ball"; go.AddComponent<Rigidbody2D>(); go.AddComponent<CircleCollider2D>(); }
@@ -37,9 +38,12 @@ public class Scenes
 	static object Make(Type type, string name, GameObject owner, int depth)
 	{
 		GameObject go = NewObject(name, owner.transform);
+		if (name.Contains("arent")) go.SetActive(true); // containers that the scripts fill stay shown
 		if (type == typeof(GameObject)) return go;
 		Component c = Add(go, type);
 		if (c is MonoBehaviour && depth < 8) Wire(c, depth + 1);
+		if (c is UITweener tween) tween.enabled = false; // tweens wait for the scripts to play them
+		if (!name.StartsWith("m_prefab")) go.SetActive(true); // parts are shown; the scripts hide what they toggle
 		return c;
 	}
 
@@ -69,7 +73,10 @@ public class Scenes
 			foreach (var col in ball.m_colliderList) { col.gameObject.tag = "Ball"; col.gameObject.AddComponent<BallCollider>(); }
 			ball.m_goColliderWithBlockBoxGuard.tag = "Ball";
 		}
-		if (c is PageSkill || c is PageChapter || c is PageShop) c.gameObject.AddComponent<UIGrid>();
+		if (c is StageButton button) button.m_selectedColor = new Color(1, 0.8f, 0);
+		if (c is PageSkill skill) skill.m_parentInvenSkill.AddComponent<UIGrid>();
+		if (c is PageChapter chapter) chapter.m_parentStageButton.AddComponent<UIGrid>();
+		if (c is PageShop shop) shop.m_parentShopItem.AddComponent<UIGrid>();
 	}
 
 	static T Root<T>(string name) where T : Component, new()
