@@ -17,6 +17,8 @@ public class Scenes
 	static readonly Dictionary<string, Type> FieldType = new Dictionary<string, Type> { { "m_prefabInvenSkill", typeof(InvenSkill) } };
 	static readonly Dictionary<string, int> ArrayLength = new Dictionary<string, int> { { "m_colliderList", 2 }, { "m_goTweenLobby", 2 }, { "m_goHitList", 2 }, { "m_goIconEnable", 1 }, { "m_goIconDisable", 1 } };
 
+	static GameObject prefabs;
+
 	static GameObject NewObject(string name, Transform parent)
 	{
 		var go = new GameObject(name);
@@ -37,13 +39,14 @@ public class Scenes
 
 	static object Make(Type type, string name, GameObject owner, int depth)
 	{
-		GameObject go = NewObject(name, owner.transform);
+		// A prefab is an asset: shown itself, but held outside the live scene until instantiated.
+		GameObject go = NewObject(name, name.StartsWith("m_prefab") ? prefabs.transform : owner.transform);
 		if (name.Contains("arent")) go.SetActive(true); // containers that the scripts fill stay shown
 		if (type == typeof(GameObject)) return go;
 		Component c = Add(go, type);
 		if (c is MonoBehaviour && depth < 8) Wire(c, depth + 1);
 		if (c is UITweener tween) tween.enabled = false; // tweens wait for the scripts to play them
-		if (!name.StartsWith("m_prefab")) go.SetActive(true); // parts are shown; the scripts hide what they toggle
+		go.SetActive(true); // parts are shown; the scripts hide what they toggle
 		return c;
 	}
 
@@ -110,6 +113,7 @@ public class Scenes
 	public static Scenes Build()
 	{
 		var s = new Scenes();
+		prefabs = NewObject("Prefabs", null);
 		GameObject cam = new GameObject("UICamera");
 		UICamera.currentCamera = cam.AddComponent<Camera>();
 

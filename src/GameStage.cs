@@ -310,7 +310,6 @@ public class GameStage : MonoBehaviour
 		Block block = Object.Instantiate(prefab);
 		block.transform.SetParent(m_goBlockParent.transform);
 		block.transform.localPosition = GetBlockPos(x, y);
-		block.gameObject.SetActive(true);
 
 		BlockBox box = block as BlockBox;
 		if (box != null)
@@ -365,7 +364,6 @@ public class GameStage : MonoBehaviour
 
 		Ball ball = Object.Instantiate(prefab);
 		ball.transform.SetParent(m_goBallParent.transform);
-		ball.gameObject.SetActive(true);
 		m_ballList.Add(ball);
 		return ball;
 	}
@@ -459,7 +457,6 @@ public class GameStage : MonoBehaviour
 		GameObject item = Object.Instantiate(m_prefabItem);
 		item.transform.SetParent(m_goItemParent.transform);
 		item.transform.position = pos;
-		item.SetActive(true);
 		m_itemList.Add(item);
 	}
 
