@@ -67,9 +67,11 @@ public class LobbyStage : MonoBehaviour
 		if (m_isSetPage == true)
 		{
 			GetPage(m_page).SetPageMyself(false);
+			GetPage(m_page).gameObject.SetActive(false);
 		}
 		m_isSetPage = true;
 		m_page = page;
+		GetPage(m_page).gameObject.SetActive(true);
 		GetPage(m_page).SetPageMyself(true);
 	}
 
