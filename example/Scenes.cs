@@ -41,6 +41,7 @@ public class Scenes
 	{
 		// A prefab is an asset: shown itself, but held outside the live scene until instantiated.
 		GameObject go = NewObject(name, name.StartsWith("m_prefab") ? prefabs.transform : owner.transform);
+		if (name.Contains("arent")) go.SetActive(true); // containers that the scripts fill stay shown
 		if (type == typeof(GameObject)) return go;
 		Component c = Add(go, type);
 		if (c is MonoBehaviour && depth < 8) Wire(c, depth + 1);
