@@ -41,7 +41,7 @@ public class Scenes
 	{
 		// A prefab is an asset: shown itself, but held outside the live scene until instantiated.
 		GameObject go = NewObject(name, name.StartsWith("m_prefab") ? prefabs.transform : owner.transform);
-		if (name.Contains("arent")) go.SetActive(true); // containers that the scripts fill stay shown
+		if (name.IndexOf("parent", StringComparison.OrdinalIgnoreCase) >= 0) go.SetActive(true); // containers that the scripts fill stay shown
 		if (type == typeof(GameObject)) return go;
 		Component c = Add(go, type);
 		if (c is MonoBehaviour && depth < 8) Wire(c, depth + 1);
@@ -139,13 +139,10 @@ public class Scenes
 		s.lobby.m_goGameScene = s.game.gameObject;
 		foreach (Component page in new Component[] { s.lobby.m_pageChapter, s.lobby.m_pageSkill, s.lobby.m_pageShop }) page.transform.SetParent(s.lobby.m_goLobbyScene.transform);
 		s.lobby.m_goLobbyScene.SetActive(true);
-		s.lobby.m_pageChapter.gameObject.SetActive(true);
 		s.lobby.m_pageSkill.gameObject.SetActive(false);
 		s.lobby.m_pageShop.gameObject.SetActive(false);
 		s.profile = (ProfileTexture)Make(typeof(ProfileTexture), "ProfileTexture", s.lobby.gameObject, 0);
 		s.character = (CharAniSprite)Make(typeof(CharAniSprite), "CharAniSprite", s.lobby.gameObject, 0);
-		s.profile.gameObject.SetActive(true);
-		s.character.gameObject.SetActive(true);
 
 		fb.gameObject.SetActive(true);
 		fade.gameObject.SetActive(true);

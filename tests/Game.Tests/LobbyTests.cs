@@ -91,7 +91,8 @@ public class LobbyTests
 		Assert.Equal(PopupManager.PopupType.Notice, PopupManager.Inst.popupList.Single().popupType);
 
 		Prime31.IABManager.Inst.currencyCode = Prime31.IABManager.CurrencyCode.USD;
-		typeof(Prime31.IABManager).GetField("isPaidForTest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Prime31.IABManager.Inst, true);
+		FieldInfo paid = typeof(Prime31.IABManager).GetField("isPaidForTest", BindingFlags.NonPublic | BindingFlags.Instance);
+		paid.SetValue(Prime31.IABManager.Inst, true);
 		try
 		{
 			p.Run("popup ok", "shop 1", "frames 1");
@@ -100,7 +101,7 @@ public class LobbyTests
 		}
 		finally
 		{
-			typeof(Prime31.IABManager).GetField("isPaidForTest", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Prime31.IABManager.Inst, false);
+			paid.SetValue(Prime31.IABManager.Inst, false);
 			Prime31.IABManager.Inst.currencyCode = Prime31.IABManager.CurrencyCode.KRW;
 		}
 	}
