@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Usage = "usage: stage N | page chapter|skill|shop | skill N | slot N | focus N | purchase | levelup | equip | unequip | empty | popup yes|no|ok|close | shop N | aim A | shoot A | hit B WallLeft|WallRight|WallTop|WallBottom|X,Y [trigger] | blackhole B | frames N | leave | fb init|login|invite|url ID|picture ID | save | load | version | quit";
+	const string Usage = "usage: stage N | page chapter|skill|shop | skill N | slot N | focus N | purchase | levelup | equip | unequip | empty | popup yes|no|ok|close | shop N | aim A | shoot A | hit B WallLeft|WallRight|WallTop|WallBottom|X,Y [trigger] | blackhole B | frames N | leave | fb init|login|invite|url ID|picture ID|log CATEGORY [ID TYPE PRICE] | frame N | save | load | version | quit";
 
 	public static void Main()
 	{
@@ -47,6 +47,7 @@ public static class Program
 			case "preview": Hit(s, s.game.m_goPreBall, a[1], false); return true;
 			case "blackhole": s.game.ballList[int.Parse(a[1])].CollideBlackhole(); return true;
 			case "frames": Engine.Step(int.Parse(a[1])); return true;
+			case "frame": for (int i = 0; i < s.character.m_goChildren.Length; i++) s.character.m_goChildren[i].gameObject.SetActive(i == int.Parse(a[1])); Engine.Step(2); return true;
 			case "leave": s.game.LeaveStage(); Engine.Step(2); return true;
 			case "fb": return Facebook(s, a);
 			case "save": UserData.Inst.Save(); UserData.Inst.SaveToServer(a.Length > 1 && a[1] == "force"); Console.WriteLine("saved; modified stages " + UserData.Inst.userStage.GetModifiedCount() + ", cookie " + GameGlobalManager.Instance.GetSessionCookie()); return true;
@@ -92,6 +93,7 @@ public static class Program
 			case "invite": FacebookManager.Inst.InviteFriends(); break;
 			case "url": Console.WriteLine(FacebookManager.Inst.GetProfileUrl(a[2])); break;
 			case "picture": s.profile.Init(a[2]); break;
+			case "log": FacebookManager.Inst.AddEventLog(a[2], a.Length > 3 ? a[3] : null, a.Length > 4 ? a[4] : null, null, a.Length > 5 ? float.Parse(a[5]) : 0); break;
 			default: return false;
 		}
 		Engine.Step(2);
@@ -101,6 +103,7 @@ public static class Program
 
 	static void Print(Scenes s)
 	{
+		if (FadeInOutManager.Inst.gameObject.activeSelf) foreach (TweenController t in new[] { FadeInOutManager.Inst.m_goTween }.Concat(FadeInOutManager.Inst.m_goTweenLobby)) if (t.gameObject.activeSelf) Console.WriteLine("fade " + t.name + " alpha " + t.GetComponent<UIWidget>().alpha);
 		foreach (Popup p in PopupManager.Inst.popupList) Console.WriteLine("popup " + p.popupType + ": \"" + p.text + "\" [" + string.Join("/", p.buttons) + "]");
 		if (s.game.gameObject.activeSelf)
 		{
@@ -121,6 +124,8 @@ public static class Program
 			return;
 		}
 		LobbyStage l = s.lobby;
+		if (s.profile.m_goDefault.activeSelf || s.profile.m_goProfile.activeSelf) Console.WriteLine("  profile " + (s.profile.m_goProfile.activeSelf ? "picture " + s.profile.m_goTexture.mainTexture.width + "x" + s.profile.m_goTexture.mainTexture.height : "default"));
+		Console.WriteLine("  character " + (s.character.m_goTarget.enabled ? s.character.m_goTarget.spriteName : "hidden"));
 		Console.WriteLine("lobby page " + l.page + " coin " + UserData.Inst.coin + " version " + l.m_goVersion.text + " cleared " + UserData.Inst.clearStageNum);
 		if (l.page == LobbyStage.Page.Chapter) Console.WriteLine("  stages " + string.Join(" ", l.m_pageChapter.stageButton.Select(b => b.m_goStageNum.text + (b.m_goSprite.color == b.m_selectedColor ? "*" : ""))));
 		if (l.page == LobbyStage.Page.Shop) foreach (ShopItem i in l.m_pageShop.shopItem) Console.WriteLine("  " + i.m_goName.text + " " + (i.m_goPriceWon.activeSelf ? i.m_goPriceWonPrice.text + " KRW" : "") + (i.m_goPriceDollar.activeSelf ? i.m_goPriceDollarPrice.text + " USD" : ""));

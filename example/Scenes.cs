@@ -92,6 +92,7 @@ public class Scenes
 
 	static TweenAnimList Fade(GameObject go, float from, float to)
 	{
+		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UISprite>(); // the screen cover that the tween fades
 		TweenAlpha tween = go.AddComponent<TweenAlpha>();
 		tween.from = from; tween.to = to; tween.duration = 0.3f; tween.enabled = false;
 		return new TweenAnimList { tweenAlphaList = new[] { tween } };
@@ -143,6 +144,7 @@ public class Scenes
 		s.lobby.m_pageShop.gameObject.SetActive(false);
 		s.profile = (ProfileTexture)Make(typeof(ProfileTexture), "ProfileTexture", s.lobby.gameObject, 0);
 		s.character = (CharAniSprite)Make(typeof(CharAniSprite), "CharAniSprite", s.lobby.gameObject, 0);
+		for (int i = 0; i < s.character.m_goChildren.Length; i++) { s.character.m_goChildren[i].spriteName = "char_run_" + i; s.character.m_goChildren[i].gameObject.SetActive(i == 0); }
 
 		fb.gameObject.SetActive(true);
 		fade.gameObject.SetActive(true);
