@@ -18,7 +18,8 @@ public class FacebookTests
 		return output.ToString();
 	}
 
-	static Play SignedIn()
+	/// <summary>Starts signed out, then inits and logs in as stubs/facebook.csv answers.</summary>
+	static Play LogIn()
 	{
 		FB.LogOut();
 		return new Play("fb init", "fb login");
@@ -27,7 +28,7 @@ public class FacebookTests
 	[Fact]
 	public void LoginKeepsIdNameAndFriendsAndReloadsFriendsOnlyAfterADay()
 	{
-		var p = SignedIn();
+		var p = LogIn();
 		Assert.Equal(FacebookManager.Step.FriendOk, FacebookManager.Inst.step);
 		Assert.True(UserData.Inst.isFacebookId);
 		Assert.Equal("10001", UserData.Inst.account.facebookUniqueID);
@@ -54,8 +55,7 @@ public class FacebookTests
 		File.WriteAllText(settings, saved.Replace("cancelled,0", "cancelled,1"));
 		try
 		{
-			FB.LogOut();
-			new Play("fb init", "fb login");
+			LogIn();
 		}
 		finally { File.WriteAllText(settings, saved); }
 		Assert.Equal(FacebookManager.Step.LoginFailed, FacebookManager.Inst.step);
@@ -74,7 +74,7 @@ public class FacebookTests
 	[Fact]
 	public void InviteSendsStrings73And74()
 	{
-		var p = SignedIn();
+		var p = LogIn();
 		string output = Output(() => p.Run("fb invite"));
 		Assert.Contains("AppRequest title '" + ExLocalization.Instance.GetString("73") + "' message '" + ExLocalization.Instance.GetString("74") + "'", output);
 	}
@@ -95,7 +95,7 @@ public class FacebookTests
 	[Fact]
 	public void ProfilePicturesShowTheDefaultUntilLoadedAndPollEveryTwoSeconds()
 	{
-		var p = SignedIn();
+		var p = LogIn();
 		Assert.Equal("https://graph.facebook.com/20001/picture?width=130&height=130", FacebookManager.Inst.GetProfileUrl("20001"));
 		ProfileTexture profile = p.s.profile;
 		profile.Init("10001");
