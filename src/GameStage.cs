@@ -96,7 +96,8 @@ public class GameStage : MonoBehaviour
 	private bool m_isShooting;
 
 	/// <summary>
-	/// A stage left in mid-play, restored when the same stage starts again.
+	/// The stage as it stood when its current turn became ready, restored when the same stage
+	/// starts again after a leave.
 	/// </summary>
 	class SaveStage
 	{
@@ -104,6 +105,7 @@ public class GameStage : MonoBehaviour
 		public int turn;
 		public int gamePoint;
 		public Vector3 shotPos;
+		public CSVSkillInfo skillInfo;
 		public List<SaveBlock> blockList = new List<SaveBlock>();
 	}
 	class SaveBlock
@@ -152,7 +154,6 @@ public class GameStage : MonoBehaviour
 		if (m_saveStage != null && m_saveStage.stageNum == stageNum)
 		{
 			LoadStage(m_saveStage);
-			m_saveStage = null;
 			m_state = State.Ready;
 		}
 		else
@@ -165,13 +166,14 @@ public class GameStage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the stage for the lobby. A stage still in play is kept for the next start.
+	/// Leaves the stage for the lobby. A stage still in play is kept, as its current turn began,
+	/// for the next start.
 	/// </summary>
 	public void LeaveStage()
 	{
-		if (m_state != State.Clear && m_state != State.Failed && m_state != State.None)
+		if (m_state == State.Clear || m_state == State.Failed)
 		{
-			SaveStageToParam();
+			m_saveStage = null;
 		}
 		ClearStage();
 		m_state = State.None;
@@ -208,6 +210,7 @@ public class GameStage : MonoBehaviour
 		m_saveStage.turn = m_turn;
 		m_saveStage.gamePoint = m_gamePoint;
 		m_saveStage.shotPos = m_shotPos;
+		m_saveStage.skillInfo = m_csvSkillInfo;
 		foreach (Block block in m_blockList.blockList)
 		{
 			SaveBlock save = new SaveBlock();
@@ -230,6 +233,7 @@ public class GameStage : MonoBehaviour
 		m_turn = save.turn;
 		m_gamePoint = save.gamePoint;
 		m_shotPos = save.shotPos;
+		m_csvSkillInfo = save.skillInfo;
 		foreach (SaveBlock saveBlock in save.blockList)
 		{
 			Block block = CreateBlock(saveBlock.x, saveBlock.y, CSVManager.Inst.blockInfo[saveBlock.blockId], saveBlock.initDuration, saveBlock.challengeColor, false);
@@ -250,8 +254,15 @@ public class GameStage : MonoBehaviour
 		return null;
 	}
 
+	/// <summary>
+	/// The balls a shot fires: the stage's count, and param0 more while MultiShot is the skill.
+	/// </summary>
 	public int GetInitBallCount()
 	{
+		if (m_csvSkillInfo.skillType == (int)Const.SkillType.MultiShot)
+		{
+			return m_csvStageInfo.ballCount + m_csvSkillInfo.param[0].Data;
+		}
 		return m_csvStageInfo.ballCount;
 	}
 
@@ -274,6 +285,7 @@ public class GameStage : MonoBehaviour
 			{
 				m_csvSkillInfo = csv;
 				Debug.Log("[GameStage] Skill : " + (Const.SkillType)csv.skillType + " Lv." + csv.level);
+				UpdateUI();
 				if (csv.skillType == (int)Const.SkillType.Electric)
 				{
 					m_blockList.CreateElectricEffect();
@@ -411,7 +423,8 @@ public class GameStage : MonoBehaviour
 	{
 		m_isShooting = true;
 		Ball prefab = (m_csvSkillInfo.skillType == (int)Const.SkillType.IronBallBomb) ? m_prefabBallIron : m_prefabBall;
-		for (int i = 0; i < GetInitBallCount(); ++i)
+		int count = GetInitBallCount();
+		for (int i = 0; i < count; ++i)
 		{
 			Ball ball = GetBall(prefab);
 			ball.transform.localPosition = m_shotPos;
@@ -587,6 +600,7 @@ public class GameStage : MonoBehaviour
 			yield break;
 		}
 
+		SaveStageToParam();
 		m_state = State.Ready;
 	}
 

@@ -204,17 +204,36 @@ public class StageTests
 	}
 
 	[Fact]
-	public void LeftStageIsRestoredWithEveryBlocksParams()
+	public void LeftStageComesBackAsItsTurnBeganWithEveryBlocksParams()
 	{
 		var p = new Play("stage 1", "shoot 80", "hit 0 2,1").EndTurn();
 		bool ghostShown = p.Box(2, 1).IsEnableDiscount();
-		p.Run("leave");
+		int point = p.game.gamePoint;
+		p.Run("shoot 80", "hit 0 1,2", "hit 0 1,2", "leave");
 		Assert.False(p.game.gameObject.activeSelf);
 		p.Run("stage 1");
 		Assert.Equal(3, p.game.turn);
+		Assert.Equal(point, p.game.gamePoint);
+		Assert.Equal(2, p.Box(1, 2).duration);
+		Assert.True(p.Box(1, 2).IsEnableDiscount());
 		Assert.Equal(3, p.Box(2, 2).duration);
 		Assert.Equal(4, p.Box(2, 2).initDuration);
 		Assert.Equal(ghostShown, p.Box(2, 1).IsEnableDiscount());
 		Assert.Equal(Const.ChallengeColor.Red, p.Box(3, 2).challengeColor);
+	}
+
+	[Fact]
+	public void LeftStageKeepsItsSkill()
+	{
+		var p = new Play("stage 1").Skill(1001).Run("shoot 80").EndTurn().Run("leave", "stage 1");
+		Assert.Equal(1001, p.game.csvSkillInfo.id);
+	}
+
+	[Fact]
+	public void MultiShotFiresItsParamMoreBalls()
+	{
+		var p = new Play("stage 1").Skill(102).Run("shoot 80");
+		Assert.Equal(5, p.game.GetInitBallCount());
+		Assert.Equal(5, Active(p.game));
 	}
 }
