@@ -23,10 +23,21 @@ public static class Program
 
 	static void Tap(Component c) { c.gameObject.SendMessage("OnClicked", null); Engine.Step(1); }
 
+	/// <summary>A player taps only a button that is shown with its panel and not under an open popup.</summary>
+	static bool Shown(params GameObject[] button)
+	{
+		if (button.Any(b => !b.activeInHierarchy)) Console.WriteLine("that button is not shown");
+		else if (PopupManager.Inst.popupList.Count > 0) Console.WriteLine("a popup is open over that button");
+		else return true;
+		return false;
+	}
+
 	public static bool Run(Scenes s, string[] a)
 	{
 		if (a.Length == 0) return false;
 		PageSkill skill = s.lobby.m_pageSkill;
+		GameObject[] button = Button(s, a);
+		if (button != null && !Shown(button)) return true;
 		switch (a[0])
 		{
 			case "stage": Tap(s.lobby.m_pageChapter.stageButton[int.Parse(a[1]) - 1]); Engine.Step(100); return true;
@@ -55,6 +66,27 @@ public static class Program
 			case "version": Console.WriteLine("version " + Version.Inst.ShowVersion + " (" + Version.Inst.VersionNum + ")"); return true;
 		}
 		return false;
+	}
+
+	/// <summary>What a tap command's button is, with the panel it lies on; none for other commands.</summary>
+	static GameObject[] Button(Scenes s, string[] a)
+	{
+		PageSkill skill = s.lobby.m_pageSkill;
+		switch (a[0])
+		{
+			case "stage": return new[] { s.lobby.m_pageChapter.stageButton[int.Parse(a[1]) - 1].gameObject };
+			case "page": return new[] { s.lobby.m_goLobbyScene };
+			case "skill": return new[] { skill.m_parentInvenSkill.transform.GetChild(int.Parse(a[1])).gameObject };
+			case "slot": return new[] { skill.m_goSkillSlotList[int.Parse(a[1])].gameObject };
+			case "focus": return new[] { skill.m_goFocusSkillSlot, skill.m_goFocusSkillSlotList[int.Parse(a[1])].gameObject };
+			case "purchase": return new[] { skill.m_goSkillInfo, skill.m_goSkillInfoPurchase };
+			case "levelup": return new[] { skill.m_goSkillInfo, skill.m_goSkillInfoLevelUp };
+			case "equip": return new[] { skill.m_goSkillInfo, skill.m_goSkillInfoEquip };
+			case "unequip": return new[] { skill.m_goSkillInfo, skill.m_goSkillInfoUnequip };
+			case "shop": return new[] { s.lobby.m_pageShop.shopItem[int.Parse(a[1])].gameObject };
+			case "leave": return new[] { s.game.gameObject };
+		}
+		return null;
 	}
 
 	static void Hit(Scenes s, Ball ball, string target, bool trigger)
