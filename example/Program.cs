@@ -21,7 +21,7 @@ public static class Program
 		}
 	}
 
-	static void Tap(Component c) { c.gameObject.SendMessage("OnClicked", null); Engine.Step(1); }
+	static void Tap(GameObject button) { button.SendMessage("OnClicked", null); Engine.Step(1); }
 
 	/// <summary>A player taps only a button that is shown with its panel and not under an open popup.</summary>
 	static bool Shown(params GameObject[] button)
@@ -40,18 +40,15 @@ public static class Program
 		if (button != null && !Shown(button)) return true;
 		switch (a[0])
 		{
-			case "stage": Tap(s.lobby.m_pageChapter.stageButton[int.Parse(a[1]) - 1]); Engine.Step(100); return true;
+			case "stage": Tap(button.Last()); Engine.Step(100); return true;
 			case "page": s.lobby.SetPage((LobbyStage.Page)Enum.Parse(typeof(LobbyStage.Page), a[1], true)); Engine.Step(2); return true;
-			case "skill": Tap(skill.m_parentInvenSkill.transform.GetChild(int.Parse(a[1])).gameObject.GetComponent<InvenSkill>()); return true;
-			case "slot": Tap(skill.m_goSkillSlotList[int.Parse(a[1])]); return true;
-			case "focus": Tap(skill.m_goFocusSkillSlotList[int.Parse(a[1])]); return true;
+			case "skill": case "slot": case "focus": case "shop": Tap(button.Last()); return true;
 			case "purchase": skill.OnClickedPurchase(); return true;
 			case "levelup": skill.OnClickedLevelUp(); return true;
 			case "equip": skill.OnClickedEquip(); Engine.Step(40); return true;
 			case "unequip": skill.OnClickedUnequip(); return true;
 			case "empty": skill.OnClickedEmptySpace(); return true;
 			case "popup": bool ok = PopupManager.Inst.OnClickedButton(a[1]); Engine.Step(2); return ok;
-			case "shop": Tap(s.lobby.m_pageShop.shopItem[int.Parse(a[1])]); return true;
 			case "aim": s.game.Aim(float.Parse(a[1])); Engine.Step(1); return true;
 			case "shoot": s.game.Shoot(float.Parse(a[1])); Engine.Step(20); return true;
 			case "hit": Hit(s, s.game.ballList[int.Parse(a[1])], a[2], a.Length > 3 && a[3] == "trigger"); Engine.Step(2); return true;
@@ -68,7 +65,7 @@ public static class Program
 		return false;
 	}
 
-	/// <summary>What a tap command's button is, with the panel it lies on; none for other commands.</summary>
+	/// <summary>What a tap command's button is, last, after the panel it lies on; none for other commands.</summary>
 	static GameObject[] Button(Scenes s, string[] a)
 	{
 		PageSkill skill = s.lobby.m_pageSkill;
