@@ -86,6 +86,7 @@ public class Ball : MonoBehaviour
 		if (CSVManager.Inst.charInfo.TryGetValue(charId, out csvCharInfo) == false)
 		{
 			Debug.LogError("[Ball] Init Invalid CharInfoKey : " + charId);
+			return;
 		}
 
 		m_goBallSprite.spriteName = csvCharInfo.ballSpriteName;
