@@ -4,8 +4,20 @@ using System.Security.Cryptography;
 
 public class Encrypt
 {
-    const string key = "00000000000000000000000000000000";
-    const string iv = "00000000000000000000000000000000";
+    // Key and IV come from the Encrypt settings (data/Encrypt.csv), not from the code.
+    static readonly string key = Setting("key");
+    static readonly string iv = Setting("iv");
+    static string Setting(string name)
+    {
+        foreach (string[] row in CSVManager.ReadTable("Encrypt"))
+        {
+            if (row[0] == name)
+            {
+                return row[1];
+            }
+        }
+        return null;
+    }
     public static string AESEnc(string text)
     {
         RijndaelManaged aes = new RijndaelManaged();
