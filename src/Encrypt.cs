@@ -1,22 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 
 public class Encrypt
 {
     // Key and IV come from the Encrypt settings (data/Encrypt.csv), not from the code.
-    static readonly string key = Setting("key");
-    static readonly string iv = Setting("iv");
-    static string Setting(string name)
+    static readonly string key;
+    static readonly string iv;
+    static Encrypt()
     {
+        Dictionary<string, string> setting = new Dictionary<string, string>();
         foreach (string[] row in CSVManager.ReadTable("Encrypt"))
         {
-            if (row[0] == name)
-            {
-                return row[1];
-            }
+            setting[row[0]] = row[1];
         }
-        return null;
+        key = setting["key"];
+        iv = setting["iv"];
     }
     public static string AESEnc(string text)
     {
