@@ -130,7 +130,7 @@ public class Ball : MonoBehaviour
 		m_rigid.velocity = Vector2.zero;
 		m_rigid.AddForce(force * speed);
 
-		if(GameStage.Inst.csvSkillInfo.skillType == 9 )
+		if(GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.IronBallBomb)
 		{
 			// Vector2.Angle is unsigned (0 to 180), so it is negated for rightward shots: force
 			// (1,1) gives 45, then -45, turning the sprite clockwise to face up and right.
@@ -153,7 +153,7 @@ public class Ball : MonoBehaviour
 	{
 		m_ignoreCollisionWallBottom = false;
 
-		if(GameStage.Inst.csvSkillInfo.skillType == 3) // GigaBallBreaker
+		if(GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.GigaBallBreaker)
 		{
 			m_goColliderWithBlockBoxGuard.SetActive(true);
 		}
@@ -183,7 +183,7 @@ public class Ball : MonoBehaviour
 
 		if(m_isPreviewBall)
 		{
-			if(GameStage.Inst.csvSkillInfo.skillType == 12) // Fordiffi
+			if(GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.Fordiffi)
 			{
 				if(other.gameObject.tag == "BlockBox" || other.gameObject.tag == "WallLeft" || other.gameObject.tag == "WallRight" || other.gameObject.tag == "WallTop")
 				{
@@ -204,7 +204,7 @@ public class Ball : MonoBehaviour
 
 		if(!m_ignoreSkill)
 		{
-			if(GameStage.Inst.csvSkillInfo.skillType == 10) // DynamiteBaseball
+			if(GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.DynamiteBaseball)
 			{
 				int AddValue = GameStage.Inst.csvSkillInfo.param[0].Data;
 				int MaxValue = GameStage.Inst.csvSkillInfo.param[1].Data;

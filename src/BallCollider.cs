@@ -29,7 +29,7 @@ public class BallCollider : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if(GameStage.Inst.csvSkillInfo.skillType == 9) // IronBallBomb
+		if(GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.IronBallBomb)
 		{
 			// A side wall counts only when the velocity points into it, so a ball already moving
 			// away from the left or right wall is not destroyed.

@@ -314,7 +314,7 @@ public class BlockBox : Block
 
     protected void SetSkillBall(Ball ball, int discount)
     {
-        if (GameStage.Inst.csvSkillInfo.skillType == 7) // electric
+        if (GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.Electric)
         {
             if (m_effectElectricHit != null)
             {
@@ -339,7 +339,7 @@ public class BlockBox : Block
             // skill param 0 for the count.
             GameStage.Inst.BlockList.SetBlockElectric(posInBlockList, disChargecount, discount);
         }
-        else if (GameStage.Inst.csvSkillInfo.skillType == 11) // claymore
+        else if (GameStage.Inst.csvSkillInfo.skillType == (int)Const.SkillType.Claymore)
         {
             // Power and position are read before the ball is deactivated.
             int power = ball.power;
