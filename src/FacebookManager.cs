@@ -30,7 +30,6 @@ public class FriendListParsing
 
 		object outdata;
 		List<object> userList = new List<object>();
-		Dictionary<string, string> n1AddDic = new Dictionary<string, string>();
 
 		if (dict.TryGetValue("data", out outdata) == true)
 		{
@@ -42,17 +41,15 @@ public class FriendListParsing
 				for (int i = 0; i < userList.Count; i++)
 				{
 					var entry = (Dictionary<string,object>) userList[i];
-					n1AddDic[(string)entry["name"]] = (string)entry["name"];
 
 					string fullName = (string)entry["name"];
-					// Despite its name, this holds the index of the last space, so only the last
-					// word is dropped: "Ann Marie Lee" gives "Ann Marie", "Cher" stays "Cher", and
-					// a name whose only space is at index 0 is kept whole.
-					int firstSpaceIndex = fullName.LastIndexOf(' '); // 마지막
+					// Only the last word is dropped: "Ann Marie Lee" gives "Ann Marie", "Cher"
+					// stays "Cher", and a name whose only space is at index 0 is kept whole.
+					int lastSpaceIndex = fullName.LastIndexOf(' '); // 마지막
 					string name;
-					if(firstSpaceIndex > 0)
+					if(lastSpaceIndex > 0)
 					{
-						name = fullName.Substring(0, firstSpaceIndex);
+						name = fullName.Substring(0, lastSpaceIndex);
 					}
 					else
 					{
@@ -266,10 +263,10 @@ public class FacebookManager : MonoBehaviour
 			string fullName;
 			Facebook.Unity.Utilities.TryGetValue(dict, "name", out fullName);
 			// Trims to the text before the last space, the same way FriendListParsing does.
-			int firstSpaceIndex = fullName.LastIndexOf(' ');
-			if(firstSpaceIndex > 0)
+			int lastSpaceIndex = fullName.LastIndexOf(' ');
+			if(lastSpaceIndex > 0)
 			{
-				m_facebookName = fullName.Substring(0, firstSpaceIndex);
+				m_facebookName = fullName.Substring(0, lastSpaceIndex);
 			}
 			else
 			{
