@@ -158,7 +158,7 @@ public class PageSkill : PageListPage
 		// at UnlockStageSkillSlot0, so those keys must stay adjacent.
 		for( int i = 0; i < 3; ++i )
 		{
-			int stageNum = ( int )Const.Inst.GetSystemValue( ( CSVSystemValue.Key )( CSVSystemValue.Key.UnlockStageSkillSlot0 + i ) );
+			int stageNum = ( int )Const.Inst.GetSystemValue( CSVSystemValue.Key.UnlockStageSkillSlot0 + i );
 
 			CSVSkillInfo csv;
 			Const.SkillSlotStatus status = UserData.Inst.GetSkillSlotStatus( i, stageNum, out csv );
@@ -210,14 +210,14 @@ public class PageSkill : PageListPage
 			if( index >= m_invenSkill.Count )
 			{
 				GameObject go = NGUITools.AddChild( m_parentInvenSkill, m_prefabInvenSkill );
-				InvenSkill invenSpeed = go.GetComponent<InvenSkill>();
-				m_invenSkill.Add( invenSpeed );
+				InvenSkill invenSkill = go.GetComponent<InvenSkill>();
+				m_invenSkill.Add( invenSkill );
 
 				// Config ScrollView control
-				UIDragScrollViewDouble uiDSV = invenSpeed.goCollider.gameObject.GetComponent<UIDragScrollViewDouble>();
+				UIDragScrollViewDouble uiDSV = invenSkill.goCollider.gameObject.GetComponent<UIDragScrollViewDouble>();
 				if( null == uiDSV )
 				{
-					uiDSV = invenSpeed.goCollider.gameObject.AddComponent<UIDragScrollViewDouble>();
+					uiDSV = invenSkill.goCollider.gameObject.AddComponent<UIDragScrollViewDouble>();
 				}
 				uiDSV.scrollViewVertical = m_goScrollView;
 			}
@@ -239,14 +239,14 @@ public class PageSkill : PageListPage
 			if( index >= m_invenSkill.Count )
 			{
 				GameObject go = NGUITools.AddChild( m_parentInvenSkill, m_prefabInvenSkill );
-				InvenSkill invenSpeed = go.GetComponent<InvenSkill>();
-				m_invenSkill.Add( invenSpeed );
+				InvenSkill invenSkill = go.GetComponent<InvenSkill>();
+				m_invenSkill.Add( invenSkill );
 				
 				// Config ScrollView control
-				UIDragScrollViewDouble uiDSV = invenSpeed.goCollider.gameObject.GetComponent<UIDragScrollViewDouble>();
+				UIDragScrollViewDouble uiDSV = invenSkill.goCollider.gameObject.GetComponent<UIDragScrollViewDouble>();
 				if( null == uiDSV )
 				{
-					uiDSV = invenSpeed.goCollider.gameObject.AddComponent<UIDragScrollViewDouble>();
+					uiDSV = invenSkill.goCollider.gameObject.AddComponent<UIDragScrollViewDouble>();
 				}
 				uiDSV.scrollViewVertical = m_goScrollView;
 			}
@@ -433,7 +433,7 @@ public class PageSkill : PageListPage
 			UpdateInvenSkillUI( ( Const.SkillType )m_csvSkillInfo.skillType );
 
 			// SkillSlot
-			int stageNum = ( int )Const.Inst.GetSystemValue( ( CSVSystemValue.Key )( CSVSystemValue.Key.UnlockStageSkillSlot0 + index ) );
+			int stageNum = ( int )Const.Inst.GetSystemValue( CSVSystemValue.Key.UnlockStageSkillSlot0 + index );
 			m_goSkillSlotList[ index ].Init( Const.SkillSlotStatus.Equipped, m_csvSkillInfo, stageNum, index, this );
 			m_goFocusSkillSlotList[ index ].Init( Const.SkillSlotStatus.Equipped, m_csvSkillInfo, stageNum, index, this );
 
@@ -547,7 +547,7 @@ public class PageSkill : PageListPage
 			// Only the first slot holding this skill is refreshed, with the new level's row.
 			if( csvSlot.skillType == m_csvSkillInfo.skillType )
 			{
-				int stageNum = ( int )Const.Inst.GetSystemValue( ( CSVSystemValue.Key )( CSVSystemValue.Key.UnlockStageSkillSlot0 + i ) );
+				int stageNum = ( int )Const.Inst.GetSystemValue( CSVSystemValue.Key.UnlockStageSkillSlot0 + i );
 				m_goSkillSlotList[ i ].Init( Const.SkillSlotStatus.Equipped, csv, stageNum, i, this );
 				m_goFocusSkillSlotList[ i ].Init( Const.SkillSlotStatus.Equipped, csv, stageNum, i, this );
 				break;
@@ -644,7 +644,7 @@ public class PageSkill : PageListPage
 				m_isModified = true;
 				
 				// SkillSlot
-				int stageNum = ( int )Const.Inst.GetSystemValue( ( CSVSystemValue.Key )( CSVSystemValue.Key.UnlockStageSkillSlot0 + i ) );
+				int stageNum = ( int )Const.Inst.GetSystemValue( CSVSystemValue.Key.UnlockStageSkillSlot0 + i );
 				m_goSkillSlotList[ i ].Init( Const.SkillSlotStatus.Open, null, stageNum, i, this );
 				m_goFocusSkillSlotList[ i ].Init( Const.SkillSlotStatus.Open, null, stageNum, i, this );
 
