@@ -241,8 +241,7 @@ public class Ball : MonoBehaviour
 			if(m_lastCollisionWallPos != Vector3.zero)
 			{
 				Vector3 collisionPos = m_transform.localPosition;
-				Vector3 diff = m_lastCollisionWallPos;
-				float diffValueY = Mathf.Abs(diff.y - collisionPos.y);
+				float diffValueY = Mathf.Abs(m_lastCollisionWallPos.y - collisionPos.y);
 				if(diffValueY <= Const.Inst.GetSystemValue(CSVSystemValue.Key.CreateRandomCollisionWallHeight) )
 				{
 					m_collisionWallCnt++;
@@ -259,15 +258,14 @@ public class Ball : MonoBehaviour
 					else if(m_collisionWallCnt == maxCnt)
 					{
 						Vector3 ballPos = m_transform.position;
-						Vector2 lastCollisionWallScreenPos = m_lastCollisionWallScreenPos;
 						Vector2 ballScreenPos = UICamera.currentCamera.WorldToScreenPoint(ballPos);
 						Vector2 tmpReverseScreenPos = new Vector2();
-						tmpReverseScreenPos.x = lastCollisionWallScreenPos.x;
+						tmpReverseScreenPos.x = m_lastCollisionWallScreenPos.x;
 						// Mirrors the stored point's height about the current one: stored
 						// (100,400) and current (700,420) give (100,440), so the centre is
 						// (400,430), midway between the walls and slightly past the ball in the
 						// direction it drifts.
-						tmpReverseScreenPos.y = ballScreenPos.y + ( ballScreenPos.y - lastCollisionWallScreenPos.y );
+						tmpReverseScreenPos.y = ballScreenPos.y + ( ballScreenPos.y - m_lastCollisionWallScreenPos.y );
 						Vector2 centorScreenPos = ( ballScreenPos + tmpReverseScreenPos ) / 2;
 						Vector3 centorWorldPos = UICamera.currentCamera.ScreenToWorldPoint(centorScreenPos);
 						GameStage.Inst.CreateItemRandomBounceLooping(centorWorldPos);
