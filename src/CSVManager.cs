@@ -91,6 +91,19 @@ public class CSVManager
 		return rows;
 	}
 
+	/// <summary>
+	/// A settings table: one name and its value a row.
+	/// </summary>
+	public static Dictionary<string, string> ReadSetting(string name)
+	{
+		Dictionary<string, string> setting = new Dictionary<string, string>();
+		foreach (string[] row in ReadTable(name))
+		{
+			setting[row[0]] = row[1];
+		}
+		return setting;
+	}
+
 	public static int ToInt(string text)
 	{
 		return int.Parse(text.Trim());

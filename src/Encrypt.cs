@@ -10,11 +10,7 @@ public class Encrypt
     static readonly string iv;
     static Encrypt()
     {
-        Dictionary<string, string> setting = new Dictionary<string, string>();
-        foreach (string[] row in CSVManager.ReadTable("Encrypt"))
-        {
-            setting[row[0]] = row[1];
-        }
+        Dictionary<string, string> setting = CSVManager.ReadSetting("Encrypt");
         key = setting["key"];
         iv = setting["iv"];
     }

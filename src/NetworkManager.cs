@@ -38,11 +38,7 @@ public class NetworkManager
 
 	NetworkManager()
 	{
-		Dictionary<string, string> setting = new Dictionary<string, string>();
-		foreach (string[] row in CSVManager.ReadTable("Network"))
-		{
-			setting[row[0]] = row[1];
-		}
+		Dictionary<string, string> setting = CSVManager.ReadSetting("Network");
 		m_serverType = (GameServerType)Enum.Parse(typeof(GameServerType), setting["type"]);
 		m_serverName = setting["name"];
 	}
